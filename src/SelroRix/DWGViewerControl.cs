@@ -25,6 +25,10 @@ namespace SelroRix
     public const uint MH_TOOLBAR_SETVISIBLE = 1164;
     public const uint MH_TOOLBAR_ENABLEOPEN = 1165;
     public const uint MH_TOOLBAR_GETVISIBLE = 1166;
+    public const string VIEWER_LIBRARY = "drawingviewer.dll";
+    public const string VIEWER_CLASS = "DrawingViewerWindow";
+    public const uint WS_CHILD = 0x40000000;
+    public const uint WS_VISIBLE = 0x10000000;
 
     /// <summary>
     /// Keeps the hosted window's z-order, so the zero insert-after handle is ignored.
@@ -77,6 +81,23 @@ namespace SelroRix
         this.SizeChanged += new System.EventHandler(this.DWGViewerControl_SizeChanged);
     }
     #endregion
+    /// <summary>
+    /// Loads the viewer library and creates its window as a visible child at the control's size;
+    /// m_hWnd stays zero when either handle is zero.
+    /// </summary>
+    protected override unsafe void OnHandleCreated(EventArgs e)
+    {
+        base.OnHandleCreated(e);
+        sbyte* lib = StringToCIF(NativeMethods.VIEWER_LIBRARY);
+        sbyte* cls = StringToCIF(NativeMethods.VIEWER_CLASS);
+        if (Module.LoadLibraryA(lib) != (IntPtr)0)
+        {
+            m_hWnd = Module.CreateWindowExA(0, cls, null, NativeMethods.WS_CHILD | NativeMethods.WS_VISIBLE,
+                0, 0, Width, Height, Handle, (IntPtr)0, (IntPtr)0, null);
+        }
+        FreeStringToCIF(lib);
+        FreeStringToCIF(cls);
+    }
     /// <summary>
     /// Null gives a null pointer; otherwise an ANSI copy is allocated in unmanaged memory that must
     /// be released through FreeStringToCIF.

@@ -42,7 +42,7 @@ namespace SelroRix
     public static extern int SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int X, int Y, int cx, int cy, uint uFlags);
 
     [DllImport("user32.dll")]
-    public static extern int SendMessageA(IntPtr hWnd, uint Msg, uint wParam, int lParam);
+    public static extern nint SendMessageA(IntPtr hWnd, uint Msg, nuint wParam, nint lParam);
   }
 
   public class DWGViewerControl : System.Windows.Forms.UserControl
@@ -161,7 +161,7 @@ namespace SelroRix
             sbyte* p = StringToCIF(fileName);
             // The file name buffer is freed only after the reply, for the same reason as in
             // OpenFile.
-            bool b = !(SendMessageA(NativeMethods.MH_SAVEFILE, (uint)p, nVer) != 0);
+            bool b = !(SendMessageA(NativeMethods.MH_SAVEFILE, (nuint)p, nVer) != 0);
             FreeStringToCIF(p);
             return b;
         }
@@ -210,7 +210,7 @@ namespace SelroRix
         sbyte* p2 = StringToCIF(passWord);
         // SendMessage returns only after the viewer has handled the message, so both buffers can
         // be freed straight after it. A null password is sent as a zero lParam.
-        bool bRet = SendMessageA( NativeMethods.MH_OPENFILE, (uint)p1, (int)p2) == 0;
+        bool bRet = SendMessageA( NativeMethods.MH_OPENFILE, (nuint)p1, (nint)p2) == 0;
         FreeStringToCIF(p1);
         FreeStringToCIF(p2);
         return bRet;
@@ -235,12 +235,12 @@ namespace SelroRix
     }
 
     #region Sendmessage
-    private int SendMessageA( uint nMsg ) { return SendMessageA(nMsg, 0); }
-    private int SendMessageA( uint nMsg, uint wParam )
+    private nint SendMessageA( uint nMsg ) { return SendMessageA(nMsg, 0); }
+    private nint SendMessageA( uint nMsg, nuint wParam )
     {
       return SendMessageA( nMsg, wParam, 0 );
     }
-    private int SendMessageA( uint nMsg, uint wParam, int lParam )
+    private nint SendMessageA( uint nMsg, nuint wParam, nint lParam )
     {
       // Without an attached window nothing is sent and -1 comes back, so every bool command then
       // reports false and Status reads as Status_Normal.

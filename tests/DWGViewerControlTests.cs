@@ -86,5 +86,6 @@ public class DWGViewerControlTests
         var control = new DWGViewerControl();
         Assert.False(control.ZoomWindow());
         Assert.Equal(DWGViewerControl.StatusEnum.Status_Normal, control.Status);
+        Assert.Equal("", control.FileName);
     }
 }

@@ -168,7 +168,7 @@ namespace SelroRix
     }
     private void DWGViewerControl_SizeChanged(object sender, System.EventArgs e)
     {
-        if (m_hWnd == (IntPtr)0 || NativeMethods.IsWindow(m_hWnd) != 0) {
+        if (m_hWnd != (IntPtr)0 && NativeMethods.IsWindow(m_hWnd) != 0) {
             NativeMethods.SetWindowPos( m_hWnd, (IntPtr)0, 0, 0, Width, Height, NativeMethods.SWP_NOZORDER);
         }
     }
@@ -198,9 +198,9 @@ namespace SelroRix
         get
         {
             // The reply is read as a pointer to a null-terminated ANSI string and copied into a
-            // managed string.
+            // managed string; the -1 sent back without a viewer window is no pointer and gives "".
             sbyte* pChar = (sbyte*)SendMessageA(NativeMethods.MH_TOOLBAR_GETFILENAME);
-            return new string(pChar);
+            return pChar == (sbyte*)-1 ? String.Empty : new string(pChar);
         }
     }
     #endregion

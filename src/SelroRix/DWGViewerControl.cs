@@ -147,13 +147,13 @@ namespace SelroRix
     /// Each command reports true only when the native window replies 0; any nonzero reply,
     /// including -1, gives false.
     /// </summary>
-    public bool Normal() { return !(SendMessageA( NativeMethods.MH_STATUS_NORMAL ) != 0); }
-    public bool ZoomIn() { return !(SendMessageA( NativeMethods.MH_STATUS_ZOOMIN ) != 0); }
-    public bool ZoomOut() { return !(SendMessageA( NativeMethods.MH_STATUS_ZOOMOUT ) != 0); }
-    public bool ZoomExtent() { return !(SendMessageA( NativeMethods.MH_STATUS_ZOOMEXTENT ) != 0); }
-    public bool ZoomWindow() { return !(SendMessageA( NativeMethods.MH_STATUS_ZOOMWINDOW ) != 0); }
-    public bool Pan() { return !(SendMessageA( NativeMethods.MH_STATUS_PAN ) != 0); }
-    public bool RefreshDWGShow() { return !(SendMessageA(NativeMethods.MH_REFRESHDWGSHOW) != 0); }
+    public bool Normal() { return SendMessageA( NativeMethods.MH_STATUS_NORMAL ) == 0; }
+    public bool ZoomIn() { return SendMessageA( NativeMethods.MH_STATUS_ZOOMIN ) == 0; }
+    public bool ZoomOut() { return SendMessageA( NativeMethods.MH_STATUS_ZOOMOUT ) == 0; }
+    public bool ZoomExtent() { return SendMessageA( NativeMethods.MH_STATUS_ZOOMEXTENT ) == 0; }
+    public bool ZoomWindow() { return SendMessageA( NativeMethods.MH_STATUS_ZOOMWINDOW ) == 0; }
+    public bool Pan() { return SendMessageA( NativeMethods.MH_STATUS_PAN ) == 0; }
+    public bool RefreshDWGShow() { return SendMessageA(NativeMethods.MH_REFRESHDWGSHOW) == 0; }
     public bool SaveFile(string fileName, int nVer)
     {
         unsafe
@@ -161,7 +161,7 @@ namespace SelroRix
             sbyte* p = StringToCIF(fileName);
             // The file name buffer is freed only after the reply, for the same reason as in
             // OpenFile.
-            bool b = !(SendMessageA(NativeMethods.MH_SAVEFILE, (nuint)p, nVer) != 0);
+            bool b = SendMessageA(NativeMethods.MH_SAVEFILE, (nuint)p, nVer) == 0;
             FreeStringToCIF(p);
             return b;
         }
@@ -179,18 +179,18 @@ namespace SelroRix
         SendMessageA( NativeMethods.MH_TOOLBAR_SETVISIBLE, (uint)(value ? 1 : 0));
       }
       get {
-        return !(SendMessageA( NativeMethods.MH_TOOLBAR_GETVISIBLE ) != 0);
+        return SendMessageA( NativeMethods.MH_TOOLBAR_GETVISIBLE ) == 0;
       }
     }
 
     public bool EnableToolBarOpen(bool bEnable)
     {
-        return !(SendMessageA( NativeMethods.MH_TOOLBAR_ENABLEOPEN, (uint)(bEnable ? 1 : 0) )!= 0);
+        return SendMessageA( NativeMethods.MH_TOOLBAR_ENABLEOPEN, (uint)(bEnable ? 1 : 0) ) == 0;
     }
 
     public bool InternalOpenFile()
     {
-        return !(SendMessageA(NativeMethods.MH_TOOLBAR_INTERNALOPENFILE) != 0);
+        return SendMessageA(NativeMethods.MH_TOOLBAR_INTERNALOPENFILE) == 0;
     }
     [Browsable(false)]
     public unsafe string FileName
